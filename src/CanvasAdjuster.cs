@@ -1,0 +1,21 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+[RequireComponent(typeof(RectTransform))]
+public class CanvasAdjuster : MonoBehaviour
+{
+	const float RATIO = 800f;
+
+	RectTransform rect;
+
+	void Awake()
+	{
+		rect = GetComponent<RectTransform>();
+	}
+
+	void Update()
+	{
+		// Height stays 800 and width follows aspect, so 16:9 gives about 1422.
+		rect.sizeDelta = new Vector3(RATIO * Camera.main.aspect, RATIO);
+	}
+}
