@@ -1,0 +1,1 @@
+public enum InputType { ArrowLayout, ADLayout, ZXLayout, MouseLayout, LeftJoyLayout, RightJoyLayout, BotControlled }
