@@ -72,8 +72,8 @@ public class GameManager : Singleton<GameManager> {
 			player.color = palette.PlayerColor[player.playerID];
 			Paddle paddle = Instantiate(paddlePrefab);
 			paddle.player = player;
-			// Spread evenly, the first one at the bottom where the ball heads first.
-			paddle.t = (0.5f + (float)currentPaddles.Count / count) % 1f;
+			// Spread evenly; a lone player starts at the bottom, where the ball heads first.
+			paddle.t = (currentPaddles.Count + 0.5f) / count;
 			if (player.inputMode == InputType.BotControlled)
 				paddle.gameObject.AddComponent<BotInputController>();
 
