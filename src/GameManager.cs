@@ -30,6 +30,7 @@ public class GameManager : Singleton<GameManager> {
 
 	private List<Ball> balls = new List<Ball>();
 	private bool playing;
+	private Tween _roundTween;
 
 	public GameRules Rules {
 		get { return playerConfig.gameMode == GameMode.Basic ? (GameRules)basicRules : dontTouchRules; }
@@ -47,6 +48,8 @@ public class GameManager : Singleton<GameManager> {
 		EventManager.OnBallHitFull.RemoveListener(OnBallHitFull);
 		EventManager.OnPlayerHitBall.RemoveListener(OnPlayerHitBall);
 		EventManager.OnCloneBall.RemoveListener(OnCloneBall);
+		if (_roundTween != null)
+			_roundTween.Kill();
 	}
 
 	private void Start() {
@@ -58,6 +61,7 @@ public class GameManager : Singleton<GameManager> {
 		Sequence s = DOTween.Sequence();
 		s.Append(rails.TweenShow(showStepDuration));
 		s.AppendCallback(StartRound);
+		_roundTween = s;
 	}
 
 	private void StartRound() {
@@ -122,6 +126,7 @@ public class GameManager : Singleton<GameManager> {
 			s.AppendInterval(1.25f);
 			s.AppendCallback(() => SceneManager.LoadScene("MainMenu"));
 		}
+		_roundTween = s;
 	}
 
 	/// <summary>

@@ -57,5 +57,6 @@ public class RulesTests : Host {
 		Assert.Equal("Game", Engine.Scene);
 		Run("wait 1.3");
 		Assert.Equal("MainMenu", Engine.Scene);
+		Assert.Single(Object.FindObjectsOfType<GameConfigurator>());
 	}
 }

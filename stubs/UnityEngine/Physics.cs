@@ -109,6 +109,7 @@ namespace UnityEngine {
 				foreach (Collider2D other in hits) {
 					Vector3 point = other.Closest(center), normal = (center - point).normalized;
 					Collide(body.gameObject, other, point, normal);
+					other.GetComponent<Rigidbody2D>()?.contacts.Add(circle);
 					if (!other.destroyed) Collide(other.gameObject, circle, center - normal * r, -normal);
 				}
 				body.contacts.Clear();
