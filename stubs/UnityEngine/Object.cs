@@ -88,12 +88,8 @@ namespace UnityEngine {
 
 		public void SendMessage(string method, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			bool received = false;
-			foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) {
-				MethodInfo m = Engine.Method(mb.GetType(), method);
-				if (m == null) continue;
-				Engine.Invoke(mb, m, m.GetParameters().Length == 0 ? null : new[] { value });
-				received = true;
-			}
+			foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+				received |= Engine.Call(mb, method, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.Log("SendMessage " + method + " has no receiver!");
 		}

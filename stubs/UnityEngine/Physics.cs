@@ -14,10 +14,12 @@ namespace UnityEngine {
 
 	public abstract class Collider2D : Behaviour {
 		public bool isTrigger;
+		// A local point of the shape in world space, flat on the plane of the 2D physics.
 		internal Vector3 World(Vector2 local) {
 			Vector3 s = transform.localScale;
-			return transform.position + transform.rotation * new Vector3(local.x * s.x, local.y * s.y);
+			return Flat(transform.position + transform.rotation * new Vector3(local.x * s.x, local.y * s.y));
 		}
+		internal static Vector3 Flat(Vector3 v) => new Vector3(v.x, v.y);
 		// The outline in world space as a polyline; closed shapes repeat their first point.
 		internal abstract Vector3[] Outline();
 		internal virtual bool Inside(Vector3 point) => false;
@@ -29,7 +31,6 @@ namespace UnityEngine {
 				Vector3 a = o[i], ab = o[i + 1] - a;
 				float len = Vector3.Dot(ab, ab);
 				Vector3 q = a + ab * (len > 0 ? Mathf.Clamp(Vector3.Dot(p - a, ab) / len, 0, 1) : 0);
-				q.z = 0;
 				if (Vector3.Distance(q, p) < Vector3.Distance(best, p)) best = q;
 			}
 			return best;
@@ -43,13 +44,12 @@ namespace UnityEngine {
 		internal override bool Inside(Vector3 point) => Vector3.Distance(Flat(transform.position), Flat(point)) < WorldRadius;
 		internal override Vector3[] Outline() => Enumerable.Range(0, 25).Select(i => Flat(transform.position)
 			+ new Vector3(Mathf.Cos(i * Mathf.PI / 12), Mathf.Sin(i * Mathf.PI / 12)) * WorldRadius).ToArray();
-		internal static Vector3 Flat(Vector3 v) => new Vector3(v.x, v.y);
 	}
 
 	public class BoxCollider2D : Collider2D {
 		public Vector2 size = new Vector2(1, 1);
 		internal override Vector3[] Outline() => new[] { (-1, -1), (1, -1), (1, 1), (-1, 1), (-1, -1) }
-			.Select(c => CircleCollider2D.Flat(World(new Vector2(c.Item1 * size.x / 2, c.Item2 * size.y / 2)))).ToArray();
+			.Select(c => World(new Vector2(c.Item1 * size.x / 2, c.Item2 * size.y / 2))).ToArray();
 		internal override bool Inside(Vector3 point) {
 			Vector3 local = transform.rotation.Inverse * (point - transform.position);
 			Vector3 s = transform.localScale;
@@ -59,7 +59,7 @@ namespace UnityEngine {
 
 	public class EdgeCollider2D : Collider2D {
 		public Vector2[] points = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
-		internal override Vector3[] Outline() => points.Select(p => CircleCollider2D.Flat(World(p))).ToArray();
+		internal override Vector3[] Outline() => points.Select(World).ToArray();
 	}
 
 	public struct ContactPoint2D {
@@ -92,7 +92,7 @@ namespace UnityEngine {
 		internal static void Step() {
 			foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>()) {
 				if (body.destroyed) continue;
-				Vector3 from = CircleCollider2D.Flat(body.transform.position);
+				Vector3 from = Collider2D.Flat(body.transform.position);
 				Vector3 to = body.target ?? from + (Vector3)body.velocity * Time.fixedDeltaTime;
 				body.target = null;
 				CircleCollider2D circle = body.GetComponent<CircleCollider2D>();
@@ -115,13 +115,13 @@ namespace UnityEngine {
 				body.contacts.Clear();
 				body.contacts.UnionWith(others.Where(c => !c.isTrigger && c.Overlaps(center, r)));
 				foreach (Collider2D trigger in others.Where(c => c.isTrigger && c.Overlaps(center, r)))
-					foreach (MonoBehaviour mb in trigger.GetComponents<MonoBehaviour>()) Engine.Call(mb, "OnTriggerStay2D", circle);
+					trigger.SendMessage("OnTriggerStay2D", circle, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 
 		static void Collide(GameObject receiver, Collider2D other, Vector3 point, Vector3 normal) {
 			var collision = new Collision2D { collider = other, contacts = new[] { new ContactPoint2D { point = point, normal = normal } } };
-			foreach (MonoBehaviour mb in receiver.GetComponents<MonoBehaviour>()) Engine.Call(mb, "OnCollisionEnter2D", collision);
+			receiver.SendMessage("OnCollisionEnter2D", collision, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) {
