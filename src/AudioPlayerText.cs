@@ -32,12 +32,14 @@ public class AudioPlayerText : MonoBehaviour {
 	}
 
 	public void Show() {
+		rectTransform.DOKill();
 		rectTransform.localPosition = new Vector3(0, -465);
 		rectTransform.DOLocalMove(new Vector3(0, -335), tweenDuration)
 			.SetEase(showEasing);
 	}
 
 	public void Hide() {
+		rectTransform.DOKill();
 		rectTransform.localPosition = new Vector3(0, -335);
 		rectTransform.DOLocalMove(new Vector3(0, -465), tweenDuration)
 			.SetEase(hideEasing);
@@ -45,8 +47,8 @@ public class AudioPlayerText : MonoBehaviour {
 
 	void OnChangeSong(AudioClip clip) {
 		if( _tween != null ) {
-			// A song change within the display window restarts the banner timing. The position
-			// tweens inside it are not stored, though.
+			// A song change within the display window restarts the banner timing; Show and Hide
+			// kill the running slide themselves.
 			_tween.Kill();
 		}
 

@@ -69,6 +69,7 @@ public class Ball : PongMonoBehaviour {
         Vector3 contact = collision.contacts[0].point;
         Vector3 collisionNormal = collision.contacts[0].normal;
         bool atPlayer = false;
+        bool atBall = false;
 
         BallHitData data = new BallHitData {
             position = transform.position,
@@ -90,6 +91,10 @@ public class Ball : PongMonoBehaviour {
             float angle = Utils.AngleSigned(contact, Vector3.up, Vector3.zero) / 360f;
             if (angle < 0)
                 angle += 360;
+        } else if (collision.collider.GetComponent<Ball>() != null) {
+            // Balls bounce off each other along the contact normal; it is no paddle hit.
+            direction = collisionNormal;
+            atBall = true;
         } else {
             // A paddle bounce blends the direction away from the paddle centre with the paddle's
             // up axis; with angleMultiplier 0.66, 66% comes from the offset.
@@ -120,7 +125,7 @@ public class Ball : PongMonoBehaviour {
 
         data.newDirection = direction;
         data.ballNewSpeed = speed;
-        data.hitType = atPlayer ? BallHitData.HitType.Player : BallHitData.HitType.Rails;
+        data.hitType = atPlayer ? BallHitData.HitType.Player : atBall ? BallHitData.HitType.Ball : BallHitData.HitType.Rails;
 
         SendBallHitEvents(data);
         DoCollisionFX(collision);

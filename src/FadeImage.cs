@@ -21,9 +21,10 @@ public class FadeImage : Singleton<FadeImage>
     // Use this for initialization
     void Start()
     {
-        // Duplicates destroy their own GameObject, but Start runs to the end anyway.
+        // Duplicates destroy their own GameObject and stop here.
         if( FadeImage.Instance != null && FadeImage.Instance != this ) {
             Destroy(this.gameObject);
+            return;
         }
 
         if( startFadedIn ) {

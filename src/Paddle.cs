@@ -182,13 +182,14 @@ public class Paddle : PongMonoBehaviour {
 			break;
 
 			case InputType.LeftJoyLayout:
-				// Both joystick layouts bind the first joystick and differ only in the map loaded.
-				m_player.controllers.AddController(ReInput.controllers.Joysticks[0], true);
+				// Both joystick layouts bind the first joystick and differ only in the map loaded; two
+				// players share the pad, so neither takes it from the other.
+				m_player.controllers.AddController(ReInput.controllers.Joysticks[0], false);
 				m_player.controllers.maps.LoadMap(ControllerType.Joystick, 0, "Default", "LeftJoyLayout", true);
 			break;
 
 			case InputType.RightJoyLayout:
-				m_player.controllers.AddController(ReInput.controllers.Joysticks[0], true);
+				m_player.controllers.AddController(ReInput.controllers.Joysticks[0], false);
 				m_player.controllers.maps.LoadMap(ControllerType.Joystick, 0, "Default", "RightJoyLayout", true);
 			break;
 

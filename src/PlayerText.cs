@@ -57,10 +57,14 @@ public class PlayerText : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Calling this again starts a new sequence without killing the old one, so an earlier Hide can
+	/// Calling this again kills the old sequence and a running hide first, so an earlier Hide can't
 	/// cut a newer show short.
 	/// </summary>
 	public void DoShow() {
+		if (_seqTween != null)
+			_seqTween.Kill();
+		if (_hideTween != null)
+			_hideTween.Kill();
 		Sequence seq = DOTween.Sequence();
 		seq.AppendCallback(Show);
 		seq.AppendInterval(showTotalDuration);

@@ -49,7 +49,7 @@ public class Rails : PongMonoBehaviour {
     private void Update() {
         if (Input.GetKeyDown(KeyCode.KeypadPlus)) {
             TweenChangeSides(sides + 1);
-        } else if (Input.GetKeyDown(KeyCode.KeypadMinus)) {
+        } else if (Input.GetKeyDown(KeyCode.KeypadMinus) && sides > 1) {
             TweenChangeSides(sides - 1);
         }
 
@@ -65,8 +65,7 @@ public class Rails : PongMonoBehaviour {
         if (shapeTween != null)
             shapeTween.Kill();
 
-        if (deformTween != null)
-            deformTween.Kill();
+        StopTweens();
     }
 
     private void UpdateVertex() {
@@ -114,13 +113,12 @@ public class Rails : PongMonoBehaviour {
     }
 
     float GetValidResolutionT(float t) {
-        // Snaps t down to a vertex boundary using the array length (resolution + 1), not
-        // resolution.
-        return (int)(t * vertex.Length) / (float)vertex.Length;
+        // Snaps t down to a vertex boundary; vertices sit at i / resolution.
+        return (int)(t * resolution) / (float)resolution;
     }
 
     int GetValidIndexFromT(float t) {
-        return (int)(t * vertex.Length) % vertex.Length;
+        return (int)(t * resolution) % vertex.Length;
     }
 
     public void ChangeColliderState(bool state) {
@@ -136,8 +134,6 @@ public class Rails : PongMonoBehaviour {
     public Vector3 GetRailPoint(float t) {
         t = NormalizeT(t);
 
-        // startT comes from the array length while endT steps by 1 / resolution, so the two use
-        // slightly different spacings.
         float startT = GetValidResolutionT(t);
         float endT = 1f / resolution + startT;
 
@@ -291,9 +287,8 @@ public class Rails : PongMonoBehaviour {
     }
 
     public void Deforme(Vector3 point, float multiplier = 1f) {
-        // Skips a second hit close to the last one (within 0.25 units) only while Time.time is
-        // below lastDeformation.
-        if (Time.time < lastDeformation && Vector3.Distance(point, lastPoint) < 0.25f)
+        // Skips a second hit close to the last one (within 0.25 units) while its wobble still runs.
+        if (Time.time < lastDeformation + deformDuration && Vector3.Distance(point, lastPoint) < 0.25f)
             return;
 
         lastDeformation = Time.time;
@@ -329,8 +324,8 @@ public class Rails : PongMonoBehaviour {
             s.Join(DeformPoint(indexList[2 * i], deformDelay * i, amplitude));
         }
 
-        // Only the latest deform sequence is kept, so TweenChangeSides kills just that one.
-        deformTween = s.OnComplete(() => { UpdateLineRenderer(); UpdateCollider(); });
+        // Every deform sequence targets the rails, so StopTweens kills them all.
+        deformTween = s.SetTarget(this).OnComplete(() => { UpdateLineRenderer(); UpdateCollider(); });
     }
 
     private Tween TweenUpdateVertex(float duration) {
@@ -351,7 +346,7 @@ public class Rails : PongMonoBehaviour {
         }
         s.AppendCallback(() => { UpdateLineRenderer(); UpdateCollider(); });
 
-        shapeTween = s;
+        shapeTween = s.SetTarget(this);
         return s;
     }
 
@@ -362,8 +357,7 @@ public class Rails : PongMonoBehaviour {
     public Tween TweenChangeSides(int sides, float duration) {
         this.sides = sides;
 
-        if (deformTween != null)
-            deformTween.Kill();
+        StopTweens();
 
         return TweenUpdateVertex(duration);
     }

@@ -70,6 +70,7 @@ public class ScoreManager : MonoBehaviour {
     private void OnStartGame() {
         playerHits = 0;
         railsHits = 0;
+        roundTime = 0;
 
         isPlaying = true;
 

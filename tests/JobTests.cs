@@ -75,7 +75,15 @@ public class JobTests : Host {
 
 	[Fact]
 	public void DontTouchTheBallTouchKnocksThePlayerOut() {
-		Play(2, GameMode.DontTouchTheBall);
+		GameManager game = Play(2, GameMode.DontTouchTheBall);
+		Ball ball = Object.FindObjectOfType<Ball>();
+		ball.Clone();
+		Ball clone = All<Ball>().Single(b => b != ball);
+		(ball.transform.position, ball.direction, clone.transform.position, clone.direction) = (-Vector3.right, Vector3.right, Vector3.right, -Vector3.right);
+		Assert.Contains("OnBallHitFull Ball at", Run("wait 0.4"));
+		Assert.Equal(0, game.scoreManager.playerHits);
+		clone.DestroyBall(false);
+		(ball.transform.position, ball.direction) = (Vector3.zero, Vector3.down);
 		PaddleOf("Player 1").t = 0.5f;
 		string log = Run("wait 1");
 		Assert.Contains("OnPlayerDeath 0", log);
@@ -164,8 +172,13 @@ public class JobTests : Host {
 		Run("tap KeypadPlus", "wait 1.2");
 		Assert.Equal(6, game.rails.sides);
 		Assert.Equal(2.6f, line.GetPosition(10).x, 1);
-		Run("tap KeypadMinus", "wait 1.2");
+		Run("tap KeypadMinus", "wait 0.3");
+		game.rails.StopTweens();
+		Run("wait 0.1");
+		float stopped = line.GetPosition(10).x;
+		Run("wait 0.8");
 		Assert.Equal(5, game.rails.sides);
+		Assert.Equal(stopped, line.GetPosition(10).x, 3);
 	}
 
 	[Fact]

@@ -143,11 +143,13 @@ namespace DG.Tweening {
 	public static class TweenSettingsExtensions {
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
 		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
+		public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 	}
 
 	public static class ShortcutExtensions {
 		static Tweener On(object target, Tweener t) { t.target = target; return t; }
+		public static void DOKill(this Component target) { DOTween.TweensByTarget(target)?.ForEach(t => t.Kill()); }
 
 		public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
 			On(t, DOTween.To(() => t.localScale, x => t.localScale = x, endValue, duration));

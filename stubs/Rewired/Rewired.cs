@@ -23,6 +23,7 @@ namespace Rewired {
 		public class PlayerHelper {
 			readonly Dictionary<int, Player> players = new Dictionary<int, Player>();
 			public Player GetPlayer(int id) => players.TryGetValue(id, out Player p) ? p : players[id] = new Player();
+			internal IEnumerable<Player> All => players.Values;
 		}
 
 		public class ControllerHelper {
@@ -34,20 +35,26 @@ namespace Rewired {
 		public readonly ControllerHelper controllers = new ControllerHelper();
 
 		public float GetAxis(string action) =>
-			action == "Move" ? Mathf.Clamp(controllers.maps.loaded.Sum(layout => ReInput.layouts[layout]()), -1, 1) : 0;
+			action == "Move" ? Mathf.Clamp(controllers.maps.loaded.Where(m => controllers.Has(m.type)).Sum(m => ReInput.layouts[m.layout]()), -1, 1) : 0;
 
 		public class ControllerHelper {
 			public bool hasKeyboard, hasMouse;
 			internal readonly List<Joystick> joysticks = new List<Joystick>();
 			public readonly MapHelper maps = new MapHelper();
-			public void AddController(Joystick joystick, bool removeFromOtherPlayers) { joysticks.Add(joystick); }
+			// A map gives input only while its controller is assigned to the player.
+			internal bool Has(ControllerType type) => type == ControllerType.Keyboard ? hasKeyboard : type == ControllerType.Mouse ? hasMouse : joysticks.Count > 0;
+			public void AddController(Joystick joystick, bool removeFromOtherPlayers) {
+				if (removeFromOtherPlayers)
+					foreach (Player other in ReInput.players.All) other.controllers.joysticks.Remove(joystick);
+				if (!joysticks.Contains(joystick)) joysticks.Add(joystick);
+			}
 		}
 
 		public class MapHelper {
-			internal readonly List<string> loaded = new List<string>();
+			internal readonly List<(ControllerType type, string layout)> loaded = new List<(ControllerType, string)>();
 			public void ClearAllMaps() { loaded.Clear(); }
 			public void LoadMap(ControllerType type, int controllerId, string category, string layout, bool startEnabled) {
-				if (ReInput.layouts.ContainsKey(layout)) loaded.Add(layout);
+				if (ReInput.layouts.ContainsKey(layout)) loaded.Add((type, layout));
 			}
 		}
 	}
