@@ -8,7 +8,6 @@ public class Rails : PongMonoBehaviour {
     private LineRenderer lineRenderer;
     private EdgeCollider2D edgeCollider;
     private Tween shapeTween;
-    private Tween deformTween;
 
     public int sides = 1;
     public int resolution = 100;
@@ -62,9 +61,6 @@ public class Rails : PongMonoBehaviour {
     }
 
     private void OnDestroy() {
-        if (shapeTween != null)
-            shapeTween.Kill();
-
         StopTweens();
     }
 
@@ -325,7 +321,7 @@ public class Rails : PongMonoBehaviour {
         }
 
         // Every deform sequence targets the rails, so StopTweens kills them all.
-        deformTween = s.SetTarget(this).OnComplete(() => { UpdateLineRenderer(); UpdateCollider(); });
+        s.SetTarget(this).OnComplete(() => { UpdateLineRenderer(); UpdateCollider(); });
     }
 
     private Tween TweenUpdateVertex(float duration) {
