@@ -63,7 +63,7 @@ public class Paddle : PongMonoBehaviour {
 		col = GetComponent<Collider2D>();
 		m_playerText = transform.GetComponentInChildren<PlayerText>();
 		// The punch tween animates this offset, which pushes the paddle along the rail normal.
-		currentOffset = new Vector3(0, 0, 0);
+		currentOffset = Vector3.zero;
 	}
 	
 	private void Start () {

@@ -364,9 +364,7 @@ public class Rails : PongMonoBehaviour {
 
         // Grows the arena from 2 to 5 sides, one step per delay.
         for (int i = 2; i <= 5; i++) {
-            int local_i = i;
-
-            s.Append(TweenChangeSides(local_i, delay));
+            s.Append(TweenChangeSides(i, delay));
         }
 
         return s;
@@ -378,9 +376,7 @@ public class Rails : PongMonoBehaviour {
         Sequence s = DOTween.Sequence();
 
         for (int i = 5; i >= 1; i--) {
-            int local_i = i;
-
-            s.Append(TweenChangeSides(local_i, delay));
+            s.Append(TweenChangeSides(i, delay));
         }
 
         return s;
@@ -396,7 +392,7 @@ public class Rails : PongMonoBehaviour {
 
     public void OnBallHit(Collision2D collision) {
         // Only the first contact point is used for the wobble.
-        Deforme((Vector3)collision.contacts[0].point, 1f);
+        Deforme(collision.contacts[0].point, 1f);
         colorChanger.FlashOn(1.1f, 0.125f);
     }
 }

@@ -121,8 +121,7 @@ public class ScoreManager : MonoBehaviour {
     private PlayerScoreData GetScore(int playerID) {
         // Looks up by ID and may return null, unlike the PlayerData overload, which creates
         // missing entries.
-        PlayerScoreData result = data.Find(x => x.playerData.playerID == playerID);
-        return result;
+        return data.Find(x => x.playerData.playerID == playerID);
     }
 
     private PlayerScoreData GetScore(PlayerData playerData) {
