@@ -4,7 +4,7 @@ using UnityEngine;
 [RequireComponent(typeof(RectTransform))]
 public class CanvasAdjuster : MonoBehaviour
 {
-	const float RATIO = 800f;
+	const float HEIGHT = 800f;
 
 	RectTransform rect;
 
@@ -16,6 +16,6 @@ public class CanvasAdjuster : MonoBehaviour
 	void Update()
 	{
 		// Height stays 800 and width follows aspect, so 16:9 gives about 1422.
-		rect.sizeDelta = new Vector3(RATIO * Camera.main.aspect, RATIO);
+		rect.sizeDelta = new Vector3(HEIGHT * Camera.main.aspect, HEIGHT);
 	}
 }

@@ -48,7 +48,7 @@ public class Paddle : PongMonoBehaviour {
 
 	private Collider2D col;
 	private bool m_canCollideBall;
-	private Rails manager;
+	private Rails rails;
 	private string axisName;
 	private Vector3 currentOffset;
 	private Vector3 rightOffset;
@@ -59,7 +59,7 @@ public class Paddle : PongMonoBehaviour {
 	private PlayerText m_playerText;
 	
 	private void Awake () {
-		manager = FindObjectOfType<Rails>();
+		rails = FindObjectOfType<Rails>();
 		col = GetComponent<Collider2D>();
 		m_playerText = transform.GetComponentInChildren<PlayerText>();
 		// The punch tween animates this offset, which pushes the paddle along the rail normal.
@@ -113,9 +113,9 @@ public class Paddle : PongMonoBehaviour {
 	}
 
 	private void OnDrawGizmos() {
-		if( manager != null ) {
-			Gizmos.DrawWireSphere(manager.GetRailPoint(t + compensator), 0.1f);
-			Gizmos.DrawWireSphere(manager.GetRailPoint(t - compensator), 0.1f);
+		if( rails != null ) {
+			Gizmos.DrawWireSphere(rails.GetRailPoint(t + compensator), 0.1f);
+			Gizmos.DrawWireSphere(rails.GetRailPoint(t - compensator), 0.1f);
 		}
 	}
 
@@ -231,16 +231,16 @@ public class Paddle : PongMonoBehaviour {
 	}
 
 	private void UpdatePosition() {
-		if( manager == null ) {
+		if( rails == null ) {
 			return;
 		}
 
 		// The paddle spans two rail samples at t ± compensator. Kick offsets push each end out
 		// along its own normal, so a kick tilts the paddle.
-		Vector3 nextNormal = manager.GetRailNormal(t + compensator);
-		Vector3 lastNormal = manager.GetRailNormal(t - compensator);
-		Vector3 nextPoint = manager.GetRailPoint(t + compensator) + (nextNormal * leftOffset.y);
-		Vector3 lastPoint = manager.GetRailPoint(t - compensator) + (lastNormal * rightOffset.y);
+		Vector3 nextNormal = rails.GetRailNormal(t + compensator);
+		Vector3 lastNormal = rails.GetRailNormal(t - compensator);
+		Vector3 nextPoint = rails.GetRailPoint(t + compensator) + (nextNormal * leftOffset.y);
+		Vector3 lastPoint = rails.GetRailPoint(t - compensator) + (lastNormal * rightOffset.y);
 
 		Vector3 normal = Utils.NormalFromSegment(lastPoint, nextPoint);
 		Vector3 point = (nextPoint + lastPoint) / 2;
